@@ -51,7 +51,7 @@ namespace LoonyWriterA
             {
                 index = this.lineListIndex++;
             }
-            if (this.lineListIndex >= (this.lineList.Count - 1))
+            if (this.lineListIndex >= this.lineList.Count)
             {
                 this.lineListIndex = 0;
             }

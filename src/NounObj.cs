@@ -1,0 +1,8 @@
+namespace LoonyWriterA
+{
+    public class NounObj
+    {
+        public string word;
+        public string type;
+    }
+}
