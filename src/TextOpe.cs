@@ -32,6 +32,7 @@ namespace LoonyWriterA
         public void changeReibun(string[] strs)
         {
             this.lineList.Clear();
+            this.lineListIndex = 0;
             for (var i = 0; i < strs.Length; ++i)
             {
                 var s = strs[i];

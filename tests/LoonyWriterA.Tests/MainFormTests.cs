@@ -86,6 +86,10 @@ namespace LoonyWriterA.Tests
             this.useTemplates("い", "ろ", "は");
             this.click("makeButton", 4);
             Assert.Equal(new[] { "い", "ろ", "は", "い" }, this.output(1));
+            // New templates start again from the first, even when the old position lies past them.
+            this.useTemplates("に");
+            this.click("makeButton");
+            Assert.Equal("に", this.output().Last());
         }
 
         [Fact]
