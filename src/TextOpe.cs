@@ -239,25 +239,18 @@ namespace LoonyWriterA
                 {
                     var c0 = br.ReadChar();
                     var c1 = checked((Char)(c0 + 1));
-                    var isR = c1 == '\r';
-                    var isN = c1 == '\n';
                     // The line break is tested after restoring, so a restored CR or LF ends the
                     // entry and is never kept in it.
-                    if (isR || isN)
+                    if (c1 == '\r' || c1 == '\n')
                     {
                         // The id is the file's index in the array in readBinaryFiles. 0 and 1 are
                         // sentence templates, 2 is nouns, 3 is adverbs and 4 is adjectives.
-                        var isX = id == 0;
-                        var isY = id == 1;
-                        if (isX || isY) this.lineList.Add(sb.ToString());
+                        if (id == 0 || id == 1) this.lineList.Add(sb.ToString());
                         else
                         {
-                            var isA = id == 2;
-                            var isB = id == 3;
-                            var isC = id == 4;
-                            if (isA) { this.makeNounObject(sb.ToString()); }
-                            else if (isB) { this.fukuList.Add(sb.ToString()); }
-                            else if (isC) { this.keiyoList.Add(sb.ToString()); }
+                            if (id == 2) { this.makeNounObject(sb.ToString()); }
+                            else if (id == 3) { this.fukuList.Add(sb.ToString()); }
+                            else if (id == 4) { this.keiyoList.Add(sb.ToString()); }
                         }
                         sb = new StringBuilder();
                     }
@@ -307,16 +300,13 @@ namespace LoonyWriterA
                 for (var i = 0; i < this.types.Length; ++i)
                 {
                     var str = this.types[i];
-                    var isA = nobj.type.Equals(str);
-                    if (isA)
+                    if (nobj.type.Equals(str))
                     {
-                        var isB = this.isSelfDic;
-                        if (!isB)
+                        if (!this.isSelfDic)
                         {
                             // Types at index 6 and above share list 6 when no user dictionary is
                             // in use.
-                            var isC = i >= 6;
-                            if (!isC) nclassList[i].Add(nobj.word);
+                            if (i < 6) nclassList[i].Add(nobj.word);
                             else this.nclassList[6].Add(nobj.word);
                         }
                         else this.nclassList[i].Add(nobj.word);
