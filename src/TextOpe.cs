@@ -146,21 +146,21 @@ namespace LoonyWriterA
             // The parser has three states. 1 is plain text, 2 is just after a backslash, and 3 is
             // inside a slot. Only "\<" opens a slot. A backslash before any other character is
             // dropped and that character is kept.
-            var flag = 1 ;
+            var state = 1 ;
             var i = 0;
             while (i < charArray.Length)
             {
                 var c = charArray[i];
-                switch (flag)
+                switch (state)
                 {
                     case 1:
-                        flag = this.parse1(c, sb);
+                        state = this.parse1(c, sb);
                         break;
                     case 2:
-                        flag = this.parse2(c, sb);
+                        state = this.parse2(c, sb);
                         break;
                     case 3:
-                        flag = this.parse3(c, sb);
+                        state = this.parse3(c, sb);
                         break;
                 }
                 ++i;
